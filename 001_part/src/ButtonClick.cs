@@ -139,7 +139,7 @@ public class ButtonClick : MonoBehaviour {
            print ("rateme");
            if(Application.platform==RuntimePlatform.WP8Player)
            {
-                 UnityPluginForWindowsPhone.Class1.rateAndReview();
+                 UnityPluginForWindowsPhone.StoreBridge.rateAndReview();
            }
            else  if (Application.platform == RuntimePlatform.IPhonePlayer) {
            
@@ -158,7 +158,7 @@ public class ButtonClick : MonoBehaviour {
 		case "buttonMore":
 			 if(Application.platform==RuntimePlatform.WP8Player)
 			{
-				 UnityPluginForWindowsPhone.Class1.moregame();
+				 UnityPluginForWindowsPhone.StoreBridge.moregame();
 			}else{
 
 				Chartboost.CBBinding.showMoreApps();

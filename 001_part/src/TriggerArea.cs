@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TriggerArea : MonoBehaviour {
+	public int nCreated;
+
+	public void boxCreated() {
+		nCreated++;
+	}
+}

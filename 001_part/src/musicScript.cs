@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class musicScript : MonoBehaviour {
+	public void cacheInterstital() {
+		AdMobBinding.requestInterstital();
+	}
+}
