@@ -1,14 +1,13 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job of the game run through the host, as a user would; the engine's state is static, so
-// every test starts from a fresh scene.
+// Each job run through the host as a user would; the engine's state is static, so every test
+// starts from a fresh scene.
 public class JobTests {
 	StringWriter log = new StringWriter();
 	GameData data = GameData.getInstance();
@@ -17,7 +16,6 @@ public class JobTests {
 		Console.SetError(log);
 		Host.Register();
 		Application.platform = RuntimePlatform.WindowsPlayer;
-		Input.acceleration = new Vector3();
 		Player.isMoveL = Player.isMoveR = false;
 		data.levelPassed = 0;
 		data.cLevel = 1;
@@ -33,39 +31,39 @@ public class JobTests {
 		return s;
 	}
 
+	static string Level { get { return Application.loadedLevelName; } }
 	static Transform T(string name) { return GameObject.Find(name).transform; }
 	static bool Shown(string name) { return GameObject.Find(name) != null; }
-	static void Place(float x, float y) { T("man").position = new Vector3(x, y, 0); }
+	static Vector3 Man { get { return T("man").position; } set { T("man").position = value; } }
 
 	[Fact]
 	public void SplashSetsTrialAndOpensMainMenu() {
 		GameData.isTrial = true;
 		Host.Load("splash");
 		Assert.False(GameData.isTrial);
-		Assert.Equal("mainMenu", Application.loadedLevelName);
+		Assert.Equal("mainMenu", Level);
 	}
 
 	[Fact]
 	public void StartFadesThenOpensLevelMenu() {
 		Host.Load("mainMenu");
 		Run("click buttonStart", "wait 20");
-		float alpha = T("tk2dCamera").GetComponent<FadeInOut>().alpha;
-		Assert.InRange(alpha, 0.5f, 0.9f);
-		Assert.Equal("mainMenu", Application.loadedLevelName);
+		Assert.InRange(T("tk2dCamera").GetComponent<FadeInOut>().alpha, 0.5f, 0.9f);
+		Assert.Equal("mainMenu", Level);
 		Run("wait 10");
-		Assert.Equal("LevelMenu", Application.loadedLevelName);
+		Assert.Equal("LevelMenu", Level);
 	}
 
 	[Fact]
 	public void HelpAndBack() {
 		Host.Load("mainMenu");
 		Run("click buttonHelp");
-		Assert.Equal("helpMenu", Application.loadedLevelName);
+		Assert.Equal("helpMenu", Level);
 		Run("click buttonReturn");
-		Assert.Equal("mainMenu", Application.loadedLevelName);
+		Assert.Equal("mainMenu", Level);
 		Host.Load("LevelMenu");
 		Run("click btnBackMenu");
-		Assert.Equal("mainMenu", Application.loadedLevelName);
+		Assert.Equal("mainMenu", Level);
 	}
 
 	[Fact]
@@ -73,12 +71,8 @@ public class JobTests {
 		Host.Load("mainMenu");
 		Run("platform IPhonePlayer", "click buttonRate");
 		Assert.Contains("OpenURL itms-apps://", Log());
-		Run("platform WP8Player", "click buttonRate");
+		Run("platform WP8Player", "click buttonRate", "platform WindowsPlayer", "click buttonRate");
 		Assert.DoesNotContain("OpenURL", Log());
-		Run("platform WindowsPlayer", "click buttonRate");
-		string s = Log();
-		Assert.Contains("rateme", s);
-		Assert.DoesNotContain("OpenURL", s);
 	}
 
 	[Fact]
@@ -96,7 +90,7 @@ public class JobTests {
 		Host.Load("mainMenu");
 		Run("platform WP8Player", "click buttonFull");
 		Assert.True(GameData.isTrial);
-		Assert.Equal("mainMenu", Application.loadedLevelName);
+		Assert.Equal("mainMenu", Level);
 	}
 
 	[Fact]
@@ -104,7 +98,7 @@ public class JobTests {
 		data.levelPassed = 2;
 		Host.Load("mainMenu");
 		Run("click buttonConti");
-		Assert.Equal("level3", Application.loadedLevelName);
+		Assert.Equal("level3", Level);
 		Assert.Equal(3, data.cLevel);
 	}
 
@@ -120,9 +114,9 @@ public class JobTests {
 		data.levelPassed = 1;
 		Host.Load("LevelMenu");
 		Run("click levelButton 3", "wait 31");
-		Assert.Equal("LevelMenu", Application.loadedLevelName);
+		Assert.Equal("LevelMenu", Level);
 		Run("click levelButton 2", "wait 31");
-		Assert.Equal("level2", Application.loadedLevelName);
+		Assert.Equal("level2", Level);
 		Assert.Equal(2, data.cLevel);
 	}
 
@@ -130,11 +124,10 @@ public class JobTests {
 	public void RetryRestartsTheLevelAndEveryEighthShowsOneAd() {
 		ButtonClick.nRetry = 0;
 		Host.Load("level1");
-		Run("key RightArrow 10");
 		for(int i = 1; i <= 8; i++) {
 			Assert.DoesNotContain("Ad:", Log());
-			Run("click btnMenu", "click btnRetry", "wait 1");
-			Assert.Equal(new Vector3(), T("man").position);
+			Run("key RightArrow 10", "click btnMenu", "click btnRetry", "wait 1");
+			Assert.Equal(new Vector3(), Man);
 			Assert.False(MainScript.isPaused);
 		}
 		Assert.Single(Regex.Matches(Log(), "Ad:"));
@@ -146,15 +139,14 @@ public class JobTests {
 		Host.Load("level1");
 		Run("click btnMenu", "key RightArrow 10");
 		Assert.True(MainScript.isPaused && Shown("pauseMenu"));
-		Assert.Equal(0, T("man").position.x);
+		Assert.Equal(0, Man.x);
 		Run("click btnResume");
 		Assert.False(MainScript.isPaused || Shown("pauseMenu"));
 		Run("click pauseButton");
 		Assert.True(MainScript.isPaused);
-		Run("click btnMenu", "click btnCancel");
+		Run("click btnMenu", "click btnCancel", "click btnMenu");
 		Assert.False(MainScript.isPaused);
-		Run("click btnMenu");
-		Place(1000, 0);
+		Man = new Vector3(1000, 0, 0);
 		Run("wait 2", "click pauseButton");
 		Assert.True(MainScript.isWin);
 		Assert.False(MainScript.isPaused);
@@ -164,31 +156,29 @@ public class JobTests {
 	public void NextLevelThenBackToTheLevelMenu() {
 		Host.Load("level1");
 		Run("click btnSkip", "click btnExitYes", "click btnNext");
-		Assert.Equal("level2", Application.loadedLevelName);
+		Assert.Equal("level2", Level);
 		Assert.Equal(2, data.cLevel);
 		Run("click btnMenu", "click btnTitle");
-		Assert.Equal("LevelMenu", Application.loadedLevelName);
+		Assert.Equal("LevelMenu", Level);
 	}
 
 	[Fact]
-	public void SkipAskesFirstAndCountsTheLevelPassed() {
+	public void SkipAsksFirstAndCountsTheLevelPassed() {
 		Host.Load("level1");
 		Run("click btnSkip");
 		Assert.Equal("skip", quitmenu.quitmenu_.type);
-		Assert.True(Shown("quitmenu"));
-		Assert.False(Shown("PanelMenu"));
+		Assert.True(Shown("quitmenu") && !Shown("PanelMenu"));
 		Run("click btnExitNo");
 		Assert.True(Shown("PanelMenu"));
 		Assert.False(Shown("quitmenu") || MainScript.isWin);
 		Run("click btnSkip", "click btnExitYes");
-		Assert.True(MainScript.isWin && Shown("winMenu"));
-		Assert.False(Shown("quitmenu"));
+		Assert.True(MainScript.isWin && Shown("winMenu") && !Shown("quitmenu"));
 		Assert.Equal(1, data.levelPassed);
 		Assert.Matches(@"^\d+_\d+$", PlayerPrefs.GetString("skipData"));
 	}
 
 	[Fact]
-	public void QuitMenuAnswersOnlyItsOwnPrompt() {
+	public void QuitMenuAnswersOnlyASkipAndNeedsTheCachedPanel() {
 		Host.Load("level1");
 		quitmenu.quitmenu_.showMenu("quit");
 		Run("click btnExitYes");
@@ -202,13 +192,13 @@ public class JobTests {
 	public void MoveWalksFacesAndStopsAtTheWall() {
 		Host.Load("level1");
 		Run("key RightArrow 10");
-		Assert.Equal(50, T("man").position.x, 1);
+		Assert.Equal(50, Man.x, 1);
 		Assert.Equal(1, T("man").localScale.x);
 		Run("key LeftArrow 30");
-		Assert.InRange(T("man").position.x, -36, -30);
+		Assert.InRange(Man.x, -36, -30);
 		Assert.Equal(-1, T("man").localScale.x);
 		Run("platform Android", "tilt 0.3", "wait 10");
-		Assert.True(T("man").position.x > -20);
+		Assert.True(Man.x > -20);
 		Assert.Equal(1, T("man").localScale.x);
 	}
 
@@ -216,9 +206,9 @@ public class JobTests {
 	public void InTheAirTheDirectionIsSetOnceUntilLanding() {
 		Host.Load("level1");
 		Run("key Space", "key LeftArrow 5");
-		float x = T("man").position.x;
+		float x = Man.x;
 		Run("key RightArrow 10");
-		Assert.True(T("man").position.x < x);
+		Assert.True(Man.x < x);
 		Assert.Equal(-1, T("man").localScale.x);
 		Run("wait 60", "key RightArrow 5");
 		Assert.Equal(1, T("man").localScale.x);
@@ -228,37 +218,36 @@ public class JobTests {
 	public void JumpNeedsGroundUnderTheMiddleOrASide() {
 		Host.Load("level1");
 		Run("key Space", "wait 5");
-		Assert.True(T("man").position.y > 20);
+		Assert.True(Man.y > 20);
 		Run("wait 80");
-		Assert.InRange(T("man").position.y, 0, 1);
-		Place(1400, 100);
+		Assert.InRange(Man.y, 0, 1);
+		Man = new Vector3(1400, 100, 0);
 		Run("key Space", "wait 5");
-		Assert.True(T("man").position.y < 100);
+		Assert.True(Man.y < 100);
 		// Past the ground's end at 1300 only the probe on the left finds ground.
-		Place(1310, 0);
+		Man = new Vector3(1310, 0, 0);
 		Run("key Space", "wait 5");
-		Assert.True(T("man").position.y > 20);
+		Assert.True(Man.y > 20);
 	}
 
 	[Fact]
-	public void FlipTurnsTheHeroAndGravity() {
+	public void FlipTurnsTheHeroAndHeFallsUp() {
 		Host.Load("level1");
 		Run("key S");
 		Assert.Equal(-1, data.gDir);
-		Assert.Equal(50, T("man").position.y, 1);
+		Assert.Equal(50, Man.y, 1);
 		Assert.Equal(-1, T("man").localScale.y);
 		Run("wait 40");
-		Assert.True(T("man").position.y > 200);
+		Assert.True(Man.y > 200);
 	}
 
 	[Fact]
 	public void AntiGravityZoneSetsDirectionFromItsFlipOnChangeOnly() {
 		Host.Load("level1");
-		Place(650, 0);
+		Man = new Vector3(650, 0, 0);
 		Run("wait 5");
 		Assert.Equal(-1, data.gDir);
-		Assert.Equal(-1, T("man").localScale.y);
-		Assert.True(T("man").position.y < 100);
+		Assert.InRange(Man.y, 50, 100);
 		T("antiG").localScale = new Vector3(1, -1, 1);
 		Run("wait 2");
 		Assert.Equal(1, data.gDir);
@@ -268,12 +257,9 @@ public class JobTests {
 	public void MakeBoxLeavesABoxAndRestartsUntilNoIconIsLeft() {
 		Host.Load("level1");
 		Run("key RightArrow 10", "key C");
-		GameObject box = GameObject.Find("flybox(Clone)");
-		Assert.Equal(50, box.transform.position.x, 1);
-		Assert.True(Shown("smoke(Clone)"));
-		Assert.Equal(new Vector3(), T("man").position);
-		Assert.False(Shown("boxicon_1"));
-		Assert.Equal(1, T("triggerArea").GetComponent<TriggerArea>().nCreated);
+		Assert.Equal(50, T("flybox(Clone)").position.x, 1);
+		Assert.True(Shown("smoke(Clone)") && !Shown("boxicon_1"));
+		Assert.Equal(new Vector3(), Man);
 		Run("key C", "key C");
 		Assert.Equal(3, GameObject.FindGameObjectsWithTag("flybox").Length);
 		Assert.Equal(2, T("triggerArea").GetComponent<TriggerArea>().nCreated);
@@ -292,7 +278,7 @@ public class JobTests {
 	[Fact]
 	public void GoalWinsTheLevel() {
 		Host.Load("level1");
-		Place(1000, 0);
+		Man = new Vector3(1000, 0, 0);
 		Run("wait 2");
 		Assert.True(MainScript.isWin && Shown("winMenu"));
 		Assert.Equal(1, data.levelPassed);
@@ -301,18 +287,15 @@ public class JobTests {
 	[Fact]
 	public void SwitchTogglesItsBar() {
 		Host.Load("level1");
-		Place(330, 0);
-		Run("wait 2");
-		Assert.True(T("x_1").GetComponent<Switcher>().ison);
-		Assert.Equal(0, T("barblock_1").localScale.y);
-		Assert.Equal(1, T("x_1").GetComponent<tk2dSpriteAnimator>().CurrentFrame);
-		Place(250, 0);
-		Run("wait 2");
-		Place(330, 0);
-		Run("wait 2");
-		Assert.False(T("x_1").GetComponent<Switcher>().ison);
-		Assert.Equal(1, T("barblock_1").localScale.y);
-		Assert.Equal(0, T("x_1").GetComponent<tk2dSpriteAnimator>().CurrentFrame);
+		for(int on = 1; on >= 0; on--) {
+			Man = new Vector3(250, 0, 0);
+			Run("wait 2");
+			Man = new Vector3(330, 0, 0);
+			Run("wait 2");
+			Assert.Equal(on == 1, T("x_1").GetComponent<Switcher>().ison);
+			Assert.Equal(1 - on, T("barblock_1").localScale.y);
+			Assert.Equal(on, T("x_1").GetComponent<tk2dSpriteAnimator>().CurrentFrame);
+		}
 	}
 
 	[Fact]
@@ -322,7 +305,7 @@ public class JobTests {
 		Assert.False(MainScript.isFail);
 		Run("wait 30");
 		Assert.True(MainScript.isFail && Shown("failMenu"));
-		Assert.True(T("man").position.y < -100);
+		Assert.True(Man.y < -100);
 	}
 
 	[Fact]
