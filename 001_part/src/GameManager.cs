@@ -10,7 +10,7 @@ public class GameManager {
 	}
 
 	public void playSfx(string name) {
-		AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>(name), Vector3.up);
+		AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>(name), new Vector3());
 	}
 
 	// The store answers through the plug-in; isTrial is left as it is.
