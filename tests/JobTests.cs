@@ -301,7 +301,9 @@ public class JobTests {
 	[Fact]
 	public void DieSpinsThenFails() {
 		Host.Load("level1");
-		Run("send man die", "wait 100");
+		Run("send man die");
+		Assert.True(Man.y > 0);
+		Run("wait 100");
 		Assert.False(MainScript.isFail);
 		Run("wait 30");
 		Assert.True(MainScript.isFail && Shown("failMenu"));

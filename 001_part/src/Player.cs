@@ -265,8 +265,10 @@ public class Player : BasePhysxObj {
 			tp.Ease(EaseType.Linear);
 			HOTween.To(manmc.gameObject.transform, 2, tp.OnComplete(tweenOver, false ));
 			
-			GameData.getInstance().gDir = 1;
-			refreshGravity();
+			if(GameData.getInstance().gDir != 1) {
+				GameData.getInstance().gDir = 1;
+				refreshGravity();
+			}
 
 			// As a trigger it falls through the level after the upward kick.
 			GetComponent<CapsuleCollider>().isTrigger = true;
