@@ -357,7 +357,7 @@ public class Player : BasePhysxObj {
 
 			// The box takes the hero's place, and the hero goes back to the start with normal
 			// gravity.
-			GameObject box = Util.copyObj("flybox", toPos);
+			Util.copyObj("flybox", toPos);
 			
 			GameData.getInstance().main.playExplosion(new Vector3(toPos.x , toPos.y + 30, toPos.z - 1),  "smoke");
 			GameData.getInstance().gDir = 1;
