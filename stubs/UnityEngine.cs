@@ -136,7 +136,6 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Clamp01(float f) { return Math.Max(0, Math.Min(1, f)); }
 	}
 

@@ -63,7 +63,7 @@ public class ButtonClick : MonoBehaviour {
 			if(nRetry==8)
 			{
 				// The integer Random.Range returns 0, 1 or 2, one for each ad path.
-				int num = Mathf.RoundToInt(Random.Range(0,3));
+				int num = Random.Range(0,3);
 				if(num==0)
 				{
 					Chartboost.CBBinding.showInterstitial(null);
@@ -233,7 +233,7 @@ public class ButtonClick : MonoBehaviour {
 		// This tweens to the current position, so nothing moves. It only waits 0.5 s so the fade
 		// can play before the scene loads.
 		parms.Prop("position", this.transform.position);
-		HOTween.To(base.gameObject.transform, 0.5f, parms.OnComplete(tweenOver, p));
+		HOTween.To(gameObject.transform, 0.5f, parms.OnComplete(tweenOver, p));
 	}
 
 	private void tweenOver(TweenEvent e)
