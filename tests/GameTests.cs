@@ -6,13 +6,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job run through the host as a user would; the engine's state is static, so every test
+// Each game action run through the host as a user would; the engine's state is static, so every test
 // starts from a fresh scene.
-public class JobTests {
+public class GameTests {
 	StringWriter log = new StringWriter();
 	GameData data = GameData.getInstance();
 
-	public JobTests() {
+	public GameTests() {
 		Console.SetError(log);
 		Host.Register();
 		Application.platform = RuntimePlatform.WindowsPlayer;
