@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each game action run through the host as a user would; the engine's state is static, so every test
+// Each test plays through the host as a user would; the engine's state is static, so each one
 // starts from a fresh scene.
 public class GameTests {
 	StringWriter log = new StringWriter();
